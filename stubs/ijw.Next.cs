@@ -74,6 +74,6 @@ namespace ijw.Next.Threading.Tasks
         /// <summary>
         /// 在后台任务中运行
         /// </summary>
-        public static Task Run(Action action) => Task.Run(action);
+        public static void Run(Action action) => Task.Run(action);
     }
 }

@@ -25,6 +25,7 @@ namespace Lorlatro.DataAcquisition
         protected abstract TRecord getRecord();
 
         private volatile bool _running;
+        private volatile int _run;
         private volatile bool _closed = false;
 
         public override async Task StartAcquiringAsync()
@@ -39,13 +40,22 @@ namespace Lorlatro.DataAcquisition
                 throw new InvalidOperationException("Cannot start acquiring since it is closed.");
             }
             _running = true;
+            var run = ++_run;
             _logger?.WriteInfo(" " + AcquirerName + " started ");
             TaskHelper.Run(() =>
             {
-                while (_running)
+                while (_running && run == _run)
                 {
-                    var record = getRecord();
-                    if (!_running) return;
+                    var record = default(TRecord);
+                    try
+                    {
+                        record = getRecord();
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger?.WriteInfo(" " + AcquirerName + " acquiring failed: " + ex.Message);
+                    }
+                    if (!_running || run != _run) return;
                     if (record != null)
                     {
                         raiseOnDataAcquired(record);
@@ -54,7 +64,7 @@ namespace Lorlatro.DataAcquisition
                     {
                         _logger?.WriteTrace(" acquired null ");
                     }
-                    if (!_running) return;
+                    if (!_running || run != _run) return;
                     System.Threading.Thread.Sleep(Interval);
                 }
             });

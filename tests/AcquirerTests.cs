@@ -20,13 +20,14 @@ namespace Lorlatro.DataAcquisition.Tests
         }
 
         /// <summary>
-        /// 第二次采集得到 null
+        /// 第二次采集得到 null，第三次采集出错
         /// </summary>
         private class TestAcquirer : SimpleAcquirerBase<TestRecord>
         {
             private int _calls;
-            public TestAcquirer(ILogger logger) : base("J1", logger, 10) { }
-            protected override TestRecord getRecord() => ++_calls == 2 ? null : new TestRecord(_jth, _calls);
+            public TestAcquirer(ILogger logger) : base("J1", logger, 100) { }
+            protected override TestRecord getRecord() => ++_calls == 2 ? null
+                : _calls == 3 ? throw new TimeoutException() : new TestRecord(_jth, _calls);
         }
 
         private class TestSimulator : AcquirerSimulatorBase<TestRecord>
@@ -43,24 +44,34 @@ namespace Lorlatro.DataAcquisition.Tests
         }
 
         [Fact]
-        public async Task SimpleAcquirer_RaisesEachRecordInOrder_SkipsNull_StopsAndCloses()
+        public async Task SimpleAcquirer_RaisesEachRecordInOrder_SkipsNullAndFailure_RestartsStopsAndCloses()
         {
             var logger = new TraceLogger();
             var acquirer = new TestAcquirer(logger);
             var ids = new List<int>();
+            var threads = new List<int>();
             acquirer.OnDataAcquired += r =>
             {
                 lock (ids)
                 {
                     ids.Add(r.Id);
-                    if (ids.Count == 3) acquirer.StopAcquiring();
+                    threads.Add(Environment.CurrentManagedThreadId);
+                    if (ids.Count == 8) acquirer.StopAcquiring();
                 }
             };
             await acquirer.StartAcquiringAsync();
 
-            Assert.True(SpinWait.SpinUntil(() => { lock (ids) return ids.Count >= 3; }, 30000));
-            Assert.False(SpinWait.SpinUntil(() => { lock (ids) return ids.Count > 3; }, 500));
-            Assert.Equal(new[] { 1, 3, 4 }, ids);
+            // 旧循环休眠时重新开始
+            Assert.True(SpinWait.SpinUntil(() => { lock (ids) return ids.Count >= 2; }, 30000));
+            acquirer.StopAcquiring();
+            await acquirer.StartAcquiringAsync();
+            int restartedAt;
+            lock (ids) restartedAt = ids.Count;
+
+            Assert.True(SpinWait.SpinUntil(() => { lock (ids) return ids.Count >= 8; }, 30000));
+            Assert.False(SpinWait.SpinUntil(() => { lock (ids) return ids.Count > 8; }, 500));
+            Assert.Equal(new[] { 1, 4, 5, 6, 7, 8, 9, 10 }, ids);
+            Assert.Single(threads.Skip(restartedAt).Distinct());
             Assert.Contains(" acquired null ", logger.Traces);
 
             acquirer.Close();

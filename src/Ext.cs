@@ -3,7 +3,6 @@ using ijw.Next.Reflection;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Lorlatro.DataAcquisition;
 
 namespace Lorlatro.DataAcquisition
 {

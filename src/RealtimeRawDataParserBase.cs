@@ -2,7 +2,6 @@ using ijw.DataAcquisition;
 using ijw.DataParser;
 using ijw.Next.Log;
 using System;
-using Lorlatro.DataAcquisition;
 
 namespace Lorlatro.DataAcquisition
 {

@@ -3,7 +3,6 @@ using ijw.Next;
 using ijw.Next.Reflection;
 using System;
 
-using Lorlatro.DataAcquisition;
 
 namespace Lorlatro.DataAcquisition
 {

@@ -5,7 +5,6 @@ using ijw.Next.Log;
 using ijw.Next.Threading.Tasks;
 using System;
 using System.Threading.Tasks;
-using Lorlatro.DataAcquisition;
 
 namespace Lorlatro.DataAcquisition
 {

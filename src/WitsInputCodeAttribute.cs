@@ -1,5 +1,4 @@
 using System;
-using Lorlatro.DataAcquisition;
 
 namespace Lorlatro.DataAcquisition
 {

@@ -4,7 +4,6 @@ using ijw.Next.Serialization.Json;
 using ijw.Next;
 using System.Collections.Generic;
 using System.Reflection;
-using Lorlatro.DataAcquisition;
 
 namespace Lorlatro.DataAcquisition
 {

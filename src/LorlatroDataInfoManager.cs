@@ -91,7 +91,7 @@ namespace Lorlatro.DataAcquisition
 
         private static LorlatroDataInfoCollection createDataInfos()
         {
-            var stws = new List<WellsiteDataDefinition>();
+            var dataInfos = new List<WellsiteDataDefinition>();
             var t = typeof(LorlatroDataInfoManager);
             var properties = t.GetProperties(BindingFlags.Public | BindingFlags.Static);
             foreach (var i in properties)
@@ -99,11 +99,10 @@ namespace Lorlatro.DataAcquisition
                 var k = t.Get<WellsiteDataDefinition>(i.Name);
                 if (k != null)
                 {
-                    stws.Add(k);
+                    dataInfos.Add(k);
                 }
             }
-            var s = new LorlatroDataInfoCollection(stws);
-            return s;
+            return new LorlatroDataInfoCollection(dataInfos);
         }
 
         #endregion
